@@ -1,0 +1,58 @@
+using Library.Models.Entity;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Library.Controllers
+{
+    public class AnnouncementsController : Controller
+    {
+        DbLibraryProjectEntities db = new DbLibraryProjectEntities();
+        // GET: Announcements
+        public ActionResult Index()
+        {
+            List<tblannouncements> ıtems = db.tblannouncements.ToList();
+            return View(ıtems);
+
+        }
+        [HttpGet]
+        public ActionResult NewAnnouncement()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult NewAnnouncement(tblannouncements an)
+        {
+            db.tblannouncements.Add(an);
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult DeleteAnnouncement(int id)
+        {
+            var delete = db.tblannouncements.Find(Convert.ToByte(id));
+            db.tblannouncements.Remove(delete);
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult AnnouncementDetails(tblannouncements a)
+        {
+            tblannouncements ml = db.tblannouncements.Find(a.id);
+            return View(ml);
+        }
+
+        public ActionResult UpdateAnnouncement(tblannouncements a)
+        {
+            var puan = db.tblannouncements.Find(a.id);
+            puan.category = a.category;
+            puan.contents = a.contents;
+            puan.date = a.date;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using Library.Models.Entity;
+using Microsoft.Ajax.Utilities;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Library.Controllers
+{
+    public class BookController : Controller
+    {
+        DbLibraryProjectEntities db = new DbLibraryProjectEntities();
+        // GET: Book
+        public ActionResult Index(string b)
+        {
+            var books = from x in db.tblbook.Where(x => x.status == true) select x;
+           
+
+            if (!string.IsNullOrEmpty(b))
+            {
+                books = books.Where(x => x.name.Contains(b));
+            }
+            return View(books.ToList());
+        }
+
+        [HttpGet]
+        public ActionResult NewBook()
+        {
+            List<SelectListItem> deger = (from i in db.tblcategory.ToList()
+                                          select new SelectListItem
+                                          {
+                                              Text = i.name,
+                                              Value = i.id.ToString()
+                                          }).ToList();
+            ViewBag.c = deger;
+
+            List<SelectListItem> valuess = (from i in db.tblwriter.ToList()
+                                            select new SelectListItem
+                                            {
+                                                Text = i.name + " " + i.surname,
+                                                Value = i.id.ToString()
+                                            }).ToList();
+            ViewBag.w = valuess;
+
+            return View();
+        }
+        [HttpPost]
+        public ActionResult NewBook(tblbook b)
+        {
+            var category = db.tblcategory.Where(c => c.id == b.tblcategory.id).FirstOrDefault();
+
+            var writer = db.tblwriter.Where(w => w.id == b.tblwriter.id).FirstOrDefault();
+
+            b.status = true;
+            b.tblcategory = category;
+            b.tblwriter = writer;
+            db.tblbook.Add(b);
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        
+        
+        }
+
+        public ActionResult DeleteBook(int id)
+        {
+            var category = db.tblbook.Find(id);
+            category.status = false;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+            }
+
+        public ActionResult FetchBook(int id)
+        {
+            var category = db.tblbook.Find(id);
+
+            List<SelectListItem> deger = (from i in db.tblcategory.ToList()
+                                          select new SelectListItem
+                                          {
+                                              Text = i.name,
+                                              Value = i.id.ToString()
+                                          }).ToList();
+            ViewBag.c = deger;
+
+            List<SelectListItem> valuess = (from i in db.tblwriter.ToList()
+                                            select new SelectListItem
+                                            {
+                                                Text = i.name + " " + i.surname,
+                                                Value = i.id.ToString()
+                                            }).ToList();
+            ViewBag.w = valuess;
+
+            return View("FetchBook", category);
+        }
+
+        public ActionResult UpdateBook(tblbook bo)
+        {
+            var puan = db.tblbook.Find(bo.id);
+            puan.name = bo.name;
+
+            var category = db.tblcategory.Where(x => x.id == bo.tblcategory.id).FirstOrDefault();
+            puan.category = category.id;
+
+            var writer = db.tblwriter.Where(x => x.id == bo.tblwriter.id).FirstOrDefault();
+            puan.writer = writer.id;
+
+            puan.publicationyear = bo.publicationyear;
+            puan.publicationhome = bo.publicationhome;
+            puan.pages = bo.pages;
+            puan.status = true;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+    
+        }
+
+    }
+}

@@ -1,0 +1,65 @@
+using Library.Models.Entity;
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Library.Controllers
+{
+    public class MessageController : Controller
+    {
+        DbLibraryProjectEntities db = new DbLibraryProjectEntities();
+
+
+        // GET: Message
+        public ActionResult Index()
+        {
+            var usermail = (string)Session["email"];
+
+            var mesaj = db.tblmessage.Where(x => x.receiver == usermail.ToString()).ToList();
+            return View(mesaj);
+        }
+
+        public ActionResult SentMessages()
+        {
+            var usermail = (string)Session["email"];
+
+            var mesaj = db.tblmessage.Where(x => x.sender == usermail.ToString()).ToList();
+            return View(mesaj);
+        }
+
+
+        [HttpGet]
+        public ActionResult NewMessage()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult NewMessage(tblmessage m)
+        {
+            var usermail = Session["email"].ToString();
+            m.sender = usermail.ToString();
+            m.date = DateTime.Parse(DateTime.Now.ToShortDateString());
+            db.tblmessage.Add(m);
+            db.SaveChanges();
+            return RedirectToAction("SentMessages", "Message");
+
+        }
+
+        public PartialViewResult Partial1()
+        {
+            var usermail = Session["email"].ToString();
+
+            var deger1 = db.tblmessage.Where(x => x.receiver == usermail).Count();
+            ViewBag.m1 = deger1;
+
+            var deger2 = db.tblmessage.Where(x => x.sender == usermail).Count();
+            ViewBag.m2 = deger2;
+
+            return PartialView();
+
+
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using Library.Models.Entity;
+using System;
+using System.Data.Entity;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Security;
+
+namespace Library.Controllers
+{
+    [Authorize]
+    public class PanelController : Controller
+    {
+
+        DbLibraryProjectEntities db = new DbLibraryProjectEntities();
+
+
+
+        [Authorize]
+        public ActionResult Index()
+        {
+            string usermail = (string)Session["email"];
+
+            var values = db.tblannouncements.ToList();
+
+            var u1 = db.tbluser.Where(x => x.email == usermail).Select(y => y.name).FirstOrDefault();
+            var u2 = db.tbluser.Where(x => x.email == usermail).Select(y => y.surname).FirstOrDefault();
+            var u3 = db.tbluser.Where(x => x.email == usermail).Select(y => y.photo).FirstOrDefault();
+            var u4 = db.tbluser.Where(x => x.email == usermail).Select(y => y.username).FirstOrDefault();
+            var u5 = db.tbluser.Where(x => x.email == usermail).Select(y => y.school).FirstOrDefault();
+            var u6 = db.tbluser.Where(x => x.email == usermail).Select(y => y.phone).FirstOrDefault();
+            var u7 = db.tbluser.Where(x => x.email == usermail).Select(y => y.email).FirstOrDefault();
+
+            var userid = db.tbluser.Where(x => x.email == usermail).Select(y => y.id).FirstOrDefault();
+
+
+            int em = db.tblmovement.Where(x => x.users == userid).Count();
+            int ad = db.tblmessage.Where(x => x.receiver==usermail).Count();
+
+
+            int an = db.tblannouncements.Count();
+
+            ViewBag.u1 = u1;
+            ViewBag.u2 = u2;
+            ViewBag.u3 = u3;
+            ViewBag.u4 = u4;
+            ViewBag.u5 = u5;
+            ViewBag.u6 = u6;
+            ViewBag.u7 = u7;
+
+            ViewBag.u8 = em;
+            ViewBag.u9 = ad;
+            ViewBag.u10 = an;
+
+
+            return View(values);
+        }
+
+
+        [HttpPost]
+        public ActionResult Index(tbluser u)
+        {
+            string user = (string)Session["email"];
+
+            var usr = db.tbluser.FirstOrDefault(x => x.email == user);
+            usr.password = u.password;
+            usr.name = u.name;
+            usr.surname = u.surname;
+            usr.username = u.username;
+            usr.username = u.username;
+            usr.phone = u.phone;
+            usr.photo = u.photo;
+            usr.school = u.school;
+
+            db.SaveChanges();
+
+
+            return View();
+        }
+
+        public ActionResult MyBooks()
+        {
+            string user = (string)Session["email"];
+
+
+
+            var userid = db.tbluser.Where(x => x.email == user.ToString().ToString()).Select(y => y.id).FirstOrDefault();
+                var etker = db.tblmovement.Where(x => x.users == userid).ToList();
+            return View(etker);
+        }
+
+        public ActionResult Announcement() {
+
+            var values = db.tblannouncements.ToList();
+
+            return View(values);
+        }
+
+        public ActionResult LogOut()
+        {
+            FormsAuthentication.SignOut();
+            return RedirectToAction("SignIn", "Login");
+        }
+
+        public PartialViewResult Partial1()
+        {
+            return PartialView();
+        }
+        public PartialViewResult Partial2()
+        {
+            string user = (string)Session["email"];
+            var userid = db.tbluser.Where(x => x.email == user).Select(y => y.id).FirstOrDefault();
+            var usermail = db.tbluser.Find(userid);
+            return PartialView("Partial2", usermail);
+        }
+    }
+}

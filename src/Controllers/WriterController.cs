@@ -1,0 +1,78 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using Library.Models.Entity;
+
+namespace Library.Controllers
+{
+    public class WriterController : Controller
+    {
+
+        DbLibraryProjectEntities db = new DbLibraryProjectEntities();
+
+        // GET: Writer
+        public ActionResult Index(string w)
+        {
+            var writer = db.tblwriter.Where(x => x.status == true).Select(x => x);
+            if (!string.IsNullOrEmpty(w))
+            {
+                writer = writer.Where(x => x.name.Contains(w));
+            }
+            var writers = writer.ToList();
+            return View(writers);
+        }
+
+
+        [HttpGet]
+        public ActionResult NewWriter()
+        {
+            return View();
+        }
+        [HttpPost]
+        public ActionResult NewWriter(tblwriter w)
+        {
+            if (!ModelState.IsValid)
+            {
+                return View("NewWriter");
+            }
+            db.tblwriter.Add(w);
+            w.status = true;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult DeleteWriter(int id)
+        {
+            var writer = db.tblwriter.Find(id);
+            writer.status = false;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult FetchWriter(int id)
+        {
+            var fs = db.tblwriter.Find(id);
+            return View("FetchWriter", fs);
+        }
+        public ActionResult UpdateWriter(tblwriter wr)
+        {
+            var w = db.tblwriter.Find(wr.id);
+            w.name = wr.name;
+            w.surname = wr.surname;
+            w.detail = wr.detail;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult WriterBooks(int id)
+        {
+            var wr = db.tblbook.Where(x => x.writer == id).ToList();
+            var ad = db.tblwriter.Where(y => y.id == id).Select(z => z.name + " " + z.surname).FirstOrDefault();
+            ViewBag.w = ad;
+
+            return View(wr);
+        }
+
+    }
+}
