@@ -1,5 +1,4 @@
 using Library.Models.Entity;
-using Microsoft.Ajax.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Library.MvcApplication" Language="C#" %>

@@ -1,0 +1,23 @@
+using Xunit;
+
+public class CategoryTests
+{
+    [Fact]
+    public void CategoriesAreAddedFoundRenamedAndDeleted()
+    {
+        var site = Site.Admin();
+        string kept = Site.Unique("Kept"), gone = Site.Unique("Gone");
+        site.Post("Category/NewCategory", "name", kept);
+        site.Post("Category/NewCategory", "name", gone);
+        string found = site.Get("Category/Index?c=" + kept);
+        Assert.Contains(kept, found);
+        Assert.DoesNotContain(gone, found);
+        var id = Site.Sql("SELECT id FROM tblcategory WHERE name = @p0", kept);
+        Assert.Contains(kept, site.Get("Category/FetchCategory/" + id));
+        site.Post("Category/UpdateCategory", "id", id.ToString(), "name", kept + "Renamed");
+        site.Get("Category/DeleteCategory/" + Site.Sql("SELECT id FROM tblcategory WHERE name = @p0", gone));
+        string list = site.Get("Category/Index");
+        Assert.Contains(kept + "Renamed", list);
+        Assert.DoesNotContain(gone, list);
+    }
+}
