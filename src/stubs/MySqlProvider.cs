@@ -25,15 +25,9 @@ namespace Library.Stubs
 
     public class MySqlServices : DbProviderServices
     {
-        protected override string GetDbProviderManifestToken(DbConnection connection)
-        {
-            return "MariaDB";
-        }
+        protected override string GetDbProviderManifestToken(DbConnection connection) => "MariaDB";
 
-        protected override DbProviderManifest GetDbProviderManifest(string manifestToken)
-        {
-            return new MySqlManifest();
-        }
+        protected override DbProviderManifest GetDbProviderManifest(string manifestToken) => new MySqlManifest();
 
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
         {
@@ -58,87 +52,71 @@ namespace Library.Stubs
 
         public MySqlManifest() : base(XmlReader.Create(new StringReader(Xml))) { }
 
-        public override TypeUsage GetEdmType(TypeUsage storeType)
-        {
-            return TypeUsage.CreateDefaultTypeUsage(PrimitiveType.GetEdmPrimitiveType(((PrimitiveType)storeType.EdmType).PrimitiveTypeKind));
-        }
+        static PrimitiveTypeKind Kind(TypeUsage type) => ((PrimitiveType)type.EdmType).PrimitiveTypeKind;
 
-        public override TypeUsage GetStoreType(TypeUsage edmType)
-        {
-            var kind = ((PrimitiveType)edmType.EdmType).PrimitiveTypeKind;
-            return TypeUsage.CreateDefaultTypeUsage(GetStoreTypes().First(t => t.PrimitiveTypeKind == kind));
-        }
+        public override TypeUsage GetEdmType(TypeUsage storeType) =>
+            TypeUsage.CreateDefaultTypeUsage(PrimitiveType.GetEdmPrimitiveType(Kind(storeType)));
 
-        protected override XmlReader GetDbInformation(string informationType)
-        {
-            throw new NotSupportedException(informationType);
-        }
+        public override TypeUsage GetStoreType(TypeUsage edmType) =>
+            TypeUsage.CreateDefaultTypeUsage(GetStoreTypes().First(t => t.PrimitiveTypeKind == Kind(edmType)));
+
+        protected override XmlReader GetDbInformation(string informationType) => throw new NotSupportedException(informationType);
     }
 
-    // One SELECT under construction: Filter, Sort, Limit and Project over it merge into it while the order of SQL's clauses allows.
+    // One SELECT being built: Filter, Sort, Limit and Project over it merge into it while SQL's order of clauses allows.
     class Select
     {
         public string Alias, From, Columns, Where, Order, Limit, Group;
 
-        public override string ToString()
-        {
-            return "SELECT " + (Columns ?? "*") + " FROM " + From + (Where == null ? "" : " WHERE " + Where)
-                + (string.IsNullOrEmpty(Group) ? "" : " GROUP BY " + Group) + (Order == null ? "" : " ORDER BY " + Order)
-                + (Limit == null ? "" : " LIMIT " + Limit);
-        }
+        public override string ToString() => "SELECT " + (Columns ?? "*") + " FROM " + From + (Where == null ? "" : " WHERE " + Where)
+            + (string.IsNullOrEmpty(Group) ? "" : " GROUP BY " + Group) + (Order == null ? "" : " ORDER BY " + Order) + (Limit == null ? "" : " LIMIT " + Limit);
     }
 
     class SqlGenerator
     {
+        static readonly Dictionary<DbExpressionKind, string> Operators = new Dictionary<DbExpressionKind, string> {
+            { DbExpressionKind.Equals, " = " }, { DbExpressionKind.NotEquals, " <> " }, { DbExpressionKind.GreaterThan, " > " },
+            { DbExpressionKind.GreaterThanOrEquals, " >= " }, { DbExpressionKind.LessThan, " < " }, { DbExpressionKind.LessThanOrEquals, " <= " },
+            { DbExpressionKind.And, " AND " }, { DbExpressionKind.Or, " OR " } };
         readonly MySqlCommand command;
         readonly Dictionary<string, string> aliases = new Dictionary<string, string>();
         int count;
 
-        public SqlGenerator(MySqlCommand command)
-        {
-            this.command = command;
-        }
+        public SqlGenerator(MySqlCommand command) { this.command = command; }
+
+        static string Name(string name) => "`" + name + "`";
+
+        static string Table(EntitySetBase set) => Name(set.Table ?? set.Name);
 
         public string Generate(DbCommandTree tree)
         {
-            var query = tree as DbQueryCommandTree;
-            if (query != null) return Relation(query.Query).ToString();
-            var function = tree as DbFunctionCommandTree;
-            if (function != null)
-                return "CALL `" + (function.EdmFunction.StoreFunctionNameAttribute ?? function.EdmFunction.Name) + "`("
-                    + string.Join(", ", function.Parameters.Select(p => "@" + p.Key)) + ")";
-            var modification = (DbModificationCommandTree)tree;
-            aliases[modification.Target.VariableName] = null;
-            var set = ((DbScanExpression)modification.Target.Expression).Target;
-            string table = Name(set.Table ?? set.Name);
-            var insert = tree as DbInsertCommandTree;
-            if (insert != null)
+            if (tree is DbQueryCommandTree query) return Relation(query.Query).ToString();
+            if (tree is DbFunctionCommandTree function)
+                return "CALL " + Name(function.EdmFunction.StoreFunctionNameAttribute ?? function.EdmFunction.Name)
+                    + "(" + string.Join(", ", function.Parameters.Select(p => "@" + p.Key)) + ")";
+            var target = ((DbModificationCommandTree)tree).Target;
+            aliases[target.VariableName] = null; // DML columns carry no table alias
+            var set = ((DbScanExpression)target.Expression).Target;
+            if (tree is DbInsertCommandTree insert)
             {
                 var clauses = insert.SetClauses.Cast<DbSetClause>().ToList();
-                string sql = "INSERT INTO " + table + " (" + string.Join(", ", clauses.Select(c => Scalar(c.Property)))
+                string sql = "INSERT INTO " + Table(set) + " (" + string.Join(", ", clauses.Select(c => Scalar(c.Property)))
                     + ") VALUES (" + string.Join(", ", clauses.Select(c => Scalar(c.Value))) + ")";
-                if (insert.Returning == null) return sql;
-                return sql + "; SELECT " + Columns(insert.Returning) + " FROM " + table + " WHERE "
-                    + Name(set.ElementType.KeyMembers[0].Name) + " = LAST_INSERT_ID()";
+                return insert.Returning == null ? sql : sql + "; SELECT " + Columns(insert.Returning) + " FROM " + Table(set)
+                    + " WHERE " + Name(set.ElementType.KeyMembers[0].Name) + " = LAST_INSERT_ID()";
             }
-            var update = tree as DbUpdateCommandTree;
-            if (update != null)
-                return "UPDATE " + table + " SET " + string.Join(", ", update.SetClauses.Cast<DbSetClause>()
+            if (tree is DbUpdateCommandTree update)
+                return "UPDATE " + Table(set) + " SET " + string.Join(", ", update.SetClauses.Cast<DbSetClause>()
                     .Select(c => Scalar(c.Property) + " = " + Scalar(c.Value))) + " WHERE " + Scalar(update.Predicate);
-            return "DELETE FROM " + table + " WHERE " + Scalar(((DbDeleteCommandTree)tree).Predicate);
+            return "DELETE FROM " + Table(set) + " WHERE " + Scalar(((DbDeleteCommandTree)tree).Predicate);
         }
 
-        static string Name(string name)
-        {
-            return "`" + name + "`";
-        }
-
+        // The SELECT of an input: a table, the input's own SELECT when the next clause fits it, or that SELECT as a derived table.
         Select Input(DbExpression input, string variable, Func<Select, bool> fits)
         {
-            var scan = input as DbScanExpression;
             Select select;
-            if (scan != null)
-                select = new Select { Alias = variable, From = Name(scan.Target.Table ?? scan.Target.Name) + " AS " + Name(variable) };
+            if (input is DbScanExpression scan)
+                select = new Select { Alias = variable, From = Table(scan.Target) + " AS " + Name(variable) };
             else
             {
                 select = Relation(input);
@@ -150,47 +128,44 @@ namespace Library.Stubs
 
         Select Relation(DbExpression e)
         {
-            switch (e.ExpressionKind)
+            Func<Select, bool> plain = s => s.Columns == null && s.Group == null && s.Limit == null;
+            switch (e)
             {
-                case DbExpressionKind.Scan:
-                    return Input(e, "t" + count++, null);
-                case DbExpressionKind.Filter:
+                case DbScanExpression scan:
+                    return Input(scan, "t" + count++, null);
+                case DbFilterExpression filter:
                 {
-                    var filter = (DbFilterExpression)e;
-                    var select = Input(filter.Input.Expression, filter.Input.VariableName, s => s.Columns == null && s.Group == null && s.Limit == null);
+                    var select = Input(filter.Input.Expression, filter.Input.VariableName, plain);
                     string predicate = Scalar(filter.Predicate);
                     select.Where = select.Where == null ? predicate : "(" + select.Where + ") AND " + predicate;
                     return select;
                 }
-                case DbExpressionKind.Project:
+                case DbProjectExpression project:
                 {
-                    var project = (DbProjectExpression)e;
                     var select = Input(project.Input.Expression, project.Input.VariableName, s => s.Columns == null && s.Group == null);
                     select.Columns = Columns(project.Projection);
                     return select;
                 }
-                case DbExpressionKind.Sort:
+                case DbSortExpression sort:
                 {
-                    var sort = (DbSortExpression)e;
-                    var select = Input(sort.Input.Expression, sort.Input.VariableName, s => s.Columns == null && s.Group == null && s.Limit == null && s.Order == null);
+                    var select = Input(sort.Input.Expression, sort.Input.VariableName, s => plain(s) && s.Order == null);
                     select.Order = string.Join(", ", sort.SortOrder.Select(k => Scalar(k.Expression) + (k.Ascending ? "" : " DESC")));
                     return select;
                 }
-                case DbExpressionKind.Limit:
+                case DbLimitExpression limit:
                 {
-                    var limit = (DbLimitExpression)e;
                     var select = Input(limit.Argument, "t" + count++, s => s.Limit == null);
                     select.Limit = Scalar(limit.Limit);
                     return select;
                 }
-                case DbExpressionKind.GroupBy:
+                case DbGroupByExpression group:
                 {
-                    var group = (DbGroupByExpression)e;
-                    var select = Input(group.Input.Expression, group.Input.VariableName, s => s.Columns == null && s.Group == null && s.Limit == null && s.Order == null);
+                    var select = Input(group.Input.Expression, group.Input.VariableName, s => plain(s) && s.Order == null);
                     aliases[group.Input.GroupVariableName] = select.Alias;
                     var names = ((RowType)((CollectionType)group.ResultType.EdmType).TypeUsage.EdmType).Properties;
                     var keys = group.Keys.Select(Scalar).ToList();
-                    var columns = keys.Concat(group.Aggregates.Select(Aggregate));
+                    var columns = keys.Concat(group.Aggregates.Cast<DbFunctionAggregate>().Select(a => (a.Function.Name == "BigCount" ? "COUNT" : a.Function.Name)
+                        + "(" + (a.Distinct ? "DISTINCT " : "") + Scalar(a.Arguments[0]) + ")"));
                     select.Columns = string.Join(", ", columns.Select((c, i) => c + " AS " + Name(names[i].Name)));
                     select.Group = string.Join(", ", keys);
                     return select;
@@ -199,77 +174,43 @@ namespace Library.Stubs
             throw new NotSupportedException(e.ExpressionKind.ToString());
         }
 
-        string Aggregate(DbAggregate aggregate)
-        {
-            var function = ((DbFunctionAggregate)aggregate).Function.Name.ToUpperInvariant();
-            return (function == "BIGCOUNT" ? "COUNT" : function) + "(" + (((DbFunctionAggregate)aggregate).Distinct ? "DISTINCT " : "")
-                + Scalar(aggregate.Arguments[0]) + ")";
-        }
-
         string Columns(DbExpression projection)
         {
-            var row = projection as DbNewInstanceExpression;
-            if (row == null) return Scalar(projection);
+            if (!(projection is DbNewInstanceExpression row)) return Scalar(projection);
             var names = ((RowType)row.ResultType.EdmType).Properties;
             return string.Join(", ", row.Arguments.Select((a, i) => Scalar(a) + " AS " + Name(names[i].Name)));
         }
 
         string Scalar(DbExpression e)
         {
-            switch (e.ExpressionKind)
+            switch (e)
             {
-                case DbExpressionKind.Property:
-                {
-                    var property = (DbPropertyExpression)e;
+                case DbPropertyExpression property:
                     string alias = aliases[((DbVariableReferenceExpression)property.Instance).VariableName];
                     return (alias == null ? "" : Name(alias) + ".") + Name(property.Property.Name);
-                }
-                case DbExpressionKind.Constant:
-                {
+                case DbConstantExpression constant:
                     string name = "c" + count++;
-                    command.Parameters.AddWithValue(name, ((DbConstantExpression)e).Value);
+                    command.Parameters.AddWithValue(name, constant.Value);
                     return "@" + name;
-                }
-                case DbExpressionKind.ParameterReference:
-                    return "@" + ((DbParameterReferenceExpression)e).ParameterName;
-                case DbExpressionKind.Null:
+                case DbParameterReferenceExpression parameter:
+                    return "@" + parameter.ParameterName;
+                case DbNullExpression _:
                     return "NULL";
-                case DbExpressionKind.Cast:
-                    return Scalar(((DbCastExpression)e).Argument);
-                case DbExpressionKind.Equals: return Binary(e, " = ");
-                case DbExpressionKind.NotEquals: return Binary(e, " <> ");
-                case DbExpressionKind.GreaterThan: return Binary(e, " > ");
-                case DbExpressionKind.GreaterThanOrEquals: return Binary(e, " >= ");
-                case DbExpressionKind.LessThan: return Binary(e, " < ");
-                case DbExpressionKind.LessThanOrEquals: return Binary(e, " <= ");
-                case DbExpressionKind.And: return Binary(e, " AND ");
-                case DbExpressionKind.Or: return Binary(e, " OR ");
-                case DbExpressionKind.Not:
-                    return "(NOT " + Scalar(((DbNotExpression)e).Argument) + ")";
-                case DbExpressionKind.IsNull:
-                    return "(" + Scalar(((DbIsNullExpression)e).Argument) + " IS NULL)";
-                case DbExpressionKind.Case:
-                {
-                    var c = (DbCaseExpression)e;
+                case DbCastExpression cast:
+                    return Scalar(cast.Argument);
+                case DbBinaryExpression binary when Operators.ContainsKey(e.ExpressionKind):
+                    return "(" + Scalar(binary.Left) + Operators[e.ExpressionKind] + Scalar(binary.Right) + ")";
+                case DbNotExpression not:
+                    return "(NOT " + Scalar(not.Argument) + ")";
+                case DbIsNullExpression isNull:
+                    return "(" + Scalar(isNull.Argument) + " IS NULL)";
+                case DbCaseExpression c:
                     return "(CASE" + string.Concat(c.When.Select((w, i) => " WHEN " + Scalar(w) + " THEN " + Scalar(c.Then[i])))
                         + " ELSE " + Scalar(c.Else) + " END)";
-                }
-                case DbExpressionKind.Function:
-                {
-                    var f = (DbFunctionExpression)e;
-                    var args = f.Arguments.Select(Scalar).ToList();
-                    if (f.Function.Name == "Concat") return "CONCAT(" + args[0] + ", " + args[1] + ")";
-                    if (f.Function.Name == "IndexOf") return "LOCATE(" + args[0] + ", " + args[1] + ")";
-                    break;
-                }
+                case DbFunctionExpression f when f.Function.Name == "Concat" || f.Function.Name == "IndexOf":
+                    return (f.Function.Name == "Concat" ? "CONCAT(" : "LOCATE(") + Scalar(f.Arguments[0]) + ", " + Scalar(f.Arguments[1]) + ")";
             }
             throw new NotSupportedException(e.ExpressionKind.ToString());
-        }
-
-        string Binary(DbExpression e, string op)
-        {
-            var b = (DbBinaryExpression)e;
-            return "(" + Scalar(b.Left) + op + Scalar(b.Right) + ")";
         }
     }
 }
