@@ -4,8 +4,6 @@ public class CatalogueTests
 {
     readonly Site site = Site.Admin();
 
-    static object Id(string table, string column, string value) => Site.Sql($"SELECT MAX(id) FROM {table} WHERE {column} = @p0", value);
-
     [Fact]
     public void BooksAreAddedListedWithCategoryAndWriterFoundEditedAndDeleted()
     {
@@ -15,15 +13,15 @@ public class CatalogueTests
         Assert.Contains(writer + " Smith", site.Get("Book/NewBook"));
         foreach (var name in new[] { book, other })
             site.Post("Book/NewBook", "name", name, "publicationyear", "1999", "publicationhome", "Home", "pages", "100",
-                "tblcategory.id", Id("tblcategory", "name", category).ToString(), "tblwriter.id", Id("tblwriter", "name", writer).ToString());
+                "tblcategory.id", Site.Id("tblcategory", "name", category), "tblwriter.id", Site.Id("tblwriter", "name", writer));
         string found = site.Get("Book/Index?b=" + book);
         Assert.Contains($"<td>{book}</td><td>{category}</td><td>{writer} Smith</td>", found);
         Assert.DoesNotContain(other, found);
-        var id = Id("tblbook", "name", book).ToString();
+        var id = Site.Id("tblbook", "name", book);
         Assert.Contains(book, site.Get("Book/FetchBook/" + id));
         site.Post("Book/UpdateBook", "id", id, "name", book + "X", "publicationyear", "2000", "publicationhome", "Home", "pages", "9",
-            "tblcategory.id", Id("tblcategory", "name", category).ToString(), "tblwriter.id", Id("tblwriter", "name", writer).ToString());
-        site.Get("Book/DeleteBook/" + Id("tblbook", "name", other));
+            "tblcategory.id", Site.Id("tblcategory", "name", category), "tblwriter.id", Site.Id("tblwriter", "name", writer));
+        site.Get("Book/DeleteBook/" + Site.Id("tblbook", "name", other));
         string list = site.Get("Book/Index");
         Assert.Contains(book + "X", list);
         Assert.DoesNotContain(other, list);
@@ -40,12 +38,12 @@ public class CatalogueTests
         string found = site.Get("Writer/Index?w=" + writer);
         Assert.Contains(writer + " Smith", found);
         Assert.DoesNotContain(other, found);
-        var id = Id("tblwriter", "name", writer).ToString();
+        var id = Site.Id("tblwriter", "name", writer);
         site.Post("Writer/UpdateWriter", "id", id, "name", writer, "surname", "Brown", "detail", "d");
         Site.Sql("INSERT INTO tblbook (name, writer, status) VALUES ('Their book', @p0, true)", id);
         Assert.Contains("Books of " + writer + " Brown", site.Get("Writer/WriterBooks/" + id));
         Assert.Contains("Their book", site.Get("Writer/WriterBooks/" + id));
-        site.Get("Writer/DeleteWriter/" + Id("tblwriter", "name", other));
+        site.Get("Writer/DeleteWriter/" + Site.Id("tblwriter", "name", other));
         Assert.DoesNotContain(other, site.Get("Writer/Index"));
     }
 
@@ -56,10 +54,10 @@ public class CatalogueTests
         site.Post("Employee/NewEmployee", "employee", employee);
         site.Post("Employee/NewEmployee", "employee", other);
         Assert.DoesNotContain(other, site.Get("Employee/Index?e=" + employee));
-        var id = Id("tblemployee", "employee", employee).ToString();
+        var id = Site.Id("tblemployee", "employee", employee);
         Assert.Contains(employee, site.Get("Employee/FetchEmployee/" + id));
         site.Post("Employee/UpdateEmployee", "id", id, "employee", employee + "X");
-        site.Get("Employee/DeleteEmployee/" + Id("tblemployee", "employee", other));
+        site.Get("Employee/DeleteEmployee/" + Site.Id("tblemployee", "employee", other));
         string list = site.Get("Employee/Index");
         Assert.Contains(employee + "X", list);
         Assert.DoesNotContain(other, list);
@@ -80,7 +78,7 @@ public class CatalogueTests
         Assert.Contains("href=\"?page=2\"", page1);
         Assert.Contains("Email cannot be empty", site.Post("User/NewUser", "name", prefix, "surname", "S", "password", "p", "email", ""));
         Assert.Equal(0L, Site.Sql("SELECT COUNT(*) FROM tbluser WHERE name = @p0", prefix));
-        var id = Id("tbluser", "name", prefix + 10).ToString();
+        var id = Site.Id("tbluser", "name", prefix + 10);
         Assert.Contains(prefix + "10@x", site.Get("User/FetchUser/" + id));
         site.Post("User/UpdateUser", "id", id, "name", prefix + "New", "surname", "S", "password", "p", "email", "e@x");
         Site.Sql("INSERT INTO tblmovement (book, users, purchasedate) VALUES ((SELECT MAX(id) FROM tblbook), @p0, '2026-01-02')", id);

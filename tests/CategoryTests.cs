@@ -12,10 +12,10 @@ public class CategoryTests
         string found = site.Get("Category/Index?c=" + kept);
         Assert.Contains(kept, found);
         Assert.DoesNotContain(gone, found);
-        var id = Site.Sql("SELECT id FROM tblcategory WHERE name = @p0", kept);
+        var id = Site.Id("tblcategory", "name", kept);
         Assert.Contains(kept, site.Get("Category/FetchCategory/" + id));
-        site.Post("Category/UpdateCategory", "id", id.ToString(), "name", kept + "Renamed");
-        site.Get("Category/DeleteCategory/" + Site.Sql("SELECT id FROM tblcategory WHERE name = @p0", gone));
+        site.Post("Category/UpdateCategory", "id", id, "name", kept + "Renamed");
+        site.Get("Category/DeleteCategory/" + Site.Id("tblcategory", "name", gone));
         string list = site.Get("Category/Index");
         Assert.Contains(kept + "Renamed", list);
         Assert.DoesNotContain(gone, list);

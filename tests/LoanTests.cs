@@ -2,16 +2,14 @@ using Xunit;
 
 public class LoanTests
 {
-    static string Insert(string sql, params object[] values) => Site.Sql(sql + "; SELECT LAST_INSERT_ID()", values).ToString();
-
     [Fact]
     public void LentBookShowsAmongBooksOutForAuthorityAOnly()
     {
         var site = Site.Admin();
         string book = Site.Unique("Book");
-        string user = Insert("INSERT INTO tbluser (name, surname, status) VALUES ('Lena', 'Reader', true)");
-        string bookId = Insert("INSERT INTO tblbook (name, status) VALUES (@p0, true)", book);
-        string employee = Insert("INSERT INTO tblemployee (employee, status) VALUES ('Clerk', true)");
+        string user = Site.Insert("INSERT INTO tbluser (name, surname, status) VALUES ('Lena', 'Reader', true)");
+        string bookId = Site.Insert("INSERT INTO tblbook (name, status) VALUES (@p0, true)", book);
+        string employee = Site.Insert("INSERT INTO tblemployee (employee, status) VALUES ('Clerk', true)");
         Assert.Contains(book, site.Get("Give/GiveBook"));
         site.Post("Give/GiveBook", "tbluser.id", user, "tblbook.id", bookId, "tblemployee.id", employee,
             "purchasedate", "2026-01-01", "returndate", "2026-01-15", "transactionstatus", "false");
@@ -26,8 +24,8 @@ public class LoanTests
     {
         var site = Site.Admin();
         string book = Site.Unique("Book");
-        string bookId = Insert("INSERT INTO tblbook (name, status) VALUES (@p0, true)", book);
-        string loan = Insert("INSERT INTO tblmovement (book, purchasedate, returndate, transactionstatus) VALUES (@p0, @p1, @p2, false)",
+        string bookId = Site.Insert("INSERT INTO tblbook (name, status) VALUES (@p0, true)", book);
+        string loan = Site.Insert("INSERT INTO tblmovement (book, purchasedate, returndate, transactionstatus) VALUES (@p0, @p1, @p2, false)",
             bookId, DateTime.Today.AddDays(-10), DateTime.Today.AddDays(-3));
         Assert.Contains("days late: 3</p>", site.Get("Give/TakeBook/" + loan));
         site.Post("Give/UpdateBook", "id", loan, "memberdate", "2026-02-03");

@@ -43,6 +43,11 @@ public class Site
         return site;
     }
 
+    public static string Insert(string sql, params object[] values) => Sql(sql + "; SELECT LAST_INSERT_ID()", values).ToString();
+
+    public static string Id(string table, string column, string value) =>
+        Sql($"SELECT MAX(id) FROM {table} WHERE {column} = @p0", value).ToString();
+
     public static object Sql(string sql, params object[] values)
     {
         using var connection = new MySqlConnection("Server=localhost;Database=library;User ID=library;Password=library");

@@ -4,15 +4,13 @@ public class SiteTests
 {
     readonly Site site = Site.Admin();
 
-    static string Id(string table, string column, string value) => Site.Sql($"SELECT MAX(id) FROM {table} WHERE {column} = @p0", value).ToString();
-
     [Fact]
     public void AnnouncementsAreAddedChangedAndDeleted()
     {
         string text = Site.Unique("Note");
         site.Post("Announcements/NewAnnouncement", "category", "News", "contents", text, "date", "2026-12-01");
         Assert.Contains("<td>News</td><td>" + text + "</td>", site.Get("Announcements/Index"));
-        string id = Id("tblannouncements", "contents", text);
+        string id = Site.Id("tblannouncements", "contents", text);
         Assert.Contains(text, site.Get("Announcements/AnnouncementDetails/" + id));
         site.Post("Announcements/UpdateAnnouncement", "id", id, "category", "Events", "contents", text, "date", "2026-12-02");
         Assert.Contains("<td>Events</td><td>" + text + "</td>", site.Get("Announcements/Index"));
@@ -26,7 +24,7 @@ public class SiteTests
         string name = Site.Unique("admin");
         site.Post("Settings/NewAdmin", "username", name, "password", "p", "authority", "b");
         Assert.Contains("<td>" + name + "</td><td>b</td>", site.Get("Settings/Index"));
-        string id = Id("tbladmin", "username", name);
+        string id = Site.Id("tbladmin", "username", name);
         Assert.Contains(name, site.Get("Settings/UpdateAdmin/" + id));
         site.Post("Settings/UpdateAdmin", "id", id, "username", name, "password", "p", "authority", "a");
         Assert.Contains("<td>" + name + "</td><td>a</td>", site.Get("Settings/Index2"));

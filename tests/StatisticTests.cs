@@ -5,18 +5,16 @@ public class StatisticTests
 {
     readonly Site site = Site.Admin();
 
-    static string Insert(string sql, params object[] values) => Site.Sql(sql + "; SELECT LAST_INSERT_ID()", values).ToString();
-
     [Fact]
     public void LinqCardShowsCountsAndTheLeadersFromTheProcedures()
     {
         Site.Sql("DELETE FROM tblmovement; DELETE FROM tblbook; DELETE FROM tblwriter");
-        string top = Insert("INSERT INTO tblwriter (name, surname) VALUES ('Ada', 'Top')"), second = Insert("INSERT INTO tblwriter (name, surname) VALUES ('Bo', 'Low')");
-        string read = Insert("INSERT INTO tblbook (name, writer, publicationhome, status) VALUES ('Read', @p0, 'Big House', true)", top);
-        Insert("INSERT INTO tblbook (name, writer, publicationhome, status) VALUES ('Quiet', @p0, 'Big House', false)", top);
-        string other = Insert("INSERT INTO tblbook (name, writer, publicationhome, status) VALUES ('Other', @p0, 'Small', true)", second);
-        string busy = Insert("INSERT INTO tblemployee (employee) VALUES ('Busy')"), idle = Insert("INSERT INTO tblemployee (employee) VALUES ('Idle')");
-        string reader = Insert("INSERT INTO tbluser (name, surname) VALUES ('Avid', 'Reader')"), rare = Insert("INSERT INTO tbluser (name, surname) VALUES ('Rare', 'Reader')");
+        string top = Site.Insert("INSERT INTO tblwriter (name, surname) VALUES ('Ada', 'Top')"), second = Site.Insert("INSERT INTO tblwriter (name, surname) VALUES ('Bo', 'Low')");
+        string read = Site.Insert("INSERT INTO tblbook (name, writer, publicationhome, status) VALUES ('Read', @p0, 'Big House', true)", top);
+        Site.Insert("INSERT INTO tblbook (name, writer, publicationhome, status) VALUES ('Quiet', @p0, 'Big House', false)", top);
+        string other = Site.Insert("INSERT INTO tblbook (name, writer, publicationhome, status) VALUES ('Other', @p0, 'Small', true)", second);
+        string busy = Site.Insert("INSERT INTO tblemployee (employee) VALUES ('Busy')"), idle = Site.Insert("INSERT INTO tblemployee (employee) VALUES ('Idle')");
+        string reader = Site.Insert("INSERT INTO tbluser (name, surname) VALUES ('Avid', 'Reader')"), rare = Site.Insert("INSERT INTO tbluser (name, surname) VALUES ('Rare', 'Reader')");
         string loan = "INSERT INTO tblmovement (book, users, employee, purchasedate) VALUES (@p0, @p1, @p2, @p3)";
         Site.Sql(loan, read, reader, busy, DateTime.Today);
         Site.Sql(loan, read, reader, busy, DateTime.Today.AddDays(-5));
