@@ -12,7 +12,7 @@ if ! mariadb -e "USE library" 2> /dev/null; then
     mariadb library < db/schema.sql
 fi
 dotnet build src -nologo -v q
-pkill -f fastcgi-mono-server4 || true
+pkill -f fastcgi-mono-server4 && while pgrep -f fastcgi-mono-server4 > /dev/null; do sleep 1; done
 nginx -c "$PWD/nginx.conf" -s stop 2> /dev/null || true
 nohup fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 > /tmp/library-mono.log 2>&1 &
 sleep 1
