@@ -14,8 +14,10 @@ fi
 dotnet build src -nologo -v q
 pkill -f fastcgi-mono-server4 && while pgrep -f fastcgi-mono-server4 > /dev/null; do sleep 1; done
 nginx -c "$PWD/nginx.conf" -s stop 2> /dev/null || true
-nohup fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 > /tmp/library-mono.log 2>&1 &
-sleep 1
+for i in $(seq 90); do # the port stays taken for a while after a server stops
+    nohup fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 > /tmp/library-mono.log 2>&1 &
+    sleep 2; kill -0 $! 2> /dev/null && break
+done
 nginx -c "$PWD/nginx.conf"
 for i in $(seq 120); do curl -sf -o /dev/null http://127.0.0.1:8080/Admin/Admin && break; sleep 1; done
 echo "the site runs on http://127.0.0.1:8080"
