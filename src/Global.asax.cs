@@ -15,16 +15,26 @@ namespace Library
             RouteConfig.RegisterRoutes(RouteTable.Routes);
         }
 
-        // Roles for [Authorize(Roles = ...)]: the signed-in admin's tbladmin.authority.
+        // Admins get their tbladmin.authority as role; it is read only when [Authorize(Roles = ...)] asks.
         protected void Application_PostAuthenticateRequest()
         {
             var user = Context.User;
-            if (user == null || !user.Identity.IsAuthenticated) return;
+            if (user != null && user.Identity.IsAuthenticated) Context.User = new AdminPrincipal(user.Identity);
+        }
+    }
+
+    class AdminPrincipal : IPrincipal
+    {
+        public AdminPrincipal(IIdentity identity) { Identity = identity; }
+
+        public IIdentity Identity { get; }
+
+        public bool IsInRole(string role)
+        {
             using (var db = new DbLibraryProjectEntities())
             {
-                string name = user.Identity.Name;
-                var roles = db.tbladmin.Where(x => x.username == name).Select(x => x.authority).ToArray();
-                Context.User = new GenericPrincipal(user.Identity, roles);
+                string name = Identity.Name;
+                return db.tbladmin.Where(x => x.username == name).Select(x => x.authority).ToArray().Contains(role);
             }
         }
     }
