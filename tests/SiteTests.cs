@@ -21,6 +21,9 @@ public class SiteTests
     [Fact]
     public void AdminsAreAddedChangedAndDeleted()
     {
+        var visitor = new Site();
+        visitor.Get("Settings/Index2");
+        Assert.Equal("/Login/SignIn", visitor.Path);
         string name = Site.Unique("admin");
         site.Post("Settings/NewAdmin", "username", name, "password", "p", "authority", "b");
         Assert.Contains("<td>" + name + "</td><td>b</td>", site.Get("Settings/Index"));

@@ -9,7 +9,6 @@ using System.Web.Security;
 
 namespace Library.Controllers
 {
-    [AllowAnonymous]
     public class SettingsController : Controller
     {
 
