@@ -29,7 +29,9 @@ public class MemberTests
     public void ProfileChangePersistsAndLogOutClosesThePanel()
     {
         var (site, email) = Member();
-        Assert.Contains("value=\"South\"", site.Post("Panel/Index", "name", "Mira", "surname", "Lee", "username", "mia", "school", "South", "password", "pw"));
+        string panel = site.Post("Panel/Index", "name", "Mira", "surname", "Lee", "username", "mia", "school", "South", "password", "pw");
+        Assert.Contains("value=\"South\"", panel);
+        Assert.Contains("Books: 0, messages: 0, announcements:", panel);
         Assert.Equal("South", Site.Sql("SELECT school FROM tbluser WHERE email = @p0", email));
         Assert.Contains("Member card: Mira Lee", site.Get("Panel/Announcement"));
         site.Get("Panel/LogOut");

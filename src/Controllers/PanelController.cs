@@ -76,7 +76,7 @@ namespace Library.Controllers
             db.SaveChanges();
 
 
-            return View();
+            return RedirectToAction("Index");
         }
 
         public ActionResult MyBooks()
