@@ -40,6 +40,17 @@ public class MemberTests
     }
 
     [Fact]
+    public void MemberPagesSendWhoeverHasNoMemberSessionToSignIn()
+    {
+        var admin = Site.Admin();
+        foreach (var page in new[] { "Panel/MyBooks", "Message/Index" })
+        {
+            admin.Get(page);
+            Assert.Equal("/Login/SignIn", admin.Path);
+        }
+    }
+
+    [Fact]
     public void MessagesReachTheInboxAndTheSentList()
     {
         var (sender, from) = Member();

@@ -10,6 +10,12 @@ namespace Library.Controllers
     {
         DbLibraryProjectEntities db = new DbLibraryProjectEntities();
 
+        // The member pages need the member's e-mail from the session; without it, sign in again.
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["email"] == null)
+                filterContext.Result = RedirectToAction("SignIn", "Login");
+        }
 
         // GET: Message
         public ActionResult Index()

@@ -15,6 +15,12 @@ namespace Library.Controllers
 
         DbLibraryProjectEntities db = new DbLibraryProjectEntities();
 
+        // The member pages need the member's e-mail from the session; without it, sign in again.
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["email"] == null && filterContext.ActionDescriptor.ActionName != "LogOut")
+                filterContext.Result = RedirectToAction("SignIn", "Login");
+        }
 
 
         [Authorize]
