@@ -30,15 +30,15 @@ public class StatisticTests
     public void GalleryShowsUploadedImagesAndRefusesOtherFiles()
     {
         string name = Site.Unique("photo");
-        foreach (var (file, type) in new[] { (name + ".png", "image/png"), (name + ".txt", "text/plain") })
+        foreach (var (file, type) in new[] { (name + ".png", "image/png"), (name + ".png", "image/png"), (name + ".txt", "text/plain"), (name + ".svg", "image/svg+xml") })
         {
             var content = new ByteArrayContent(new byte[] { 137, 80, 78, 71 });
             content.Headers.ContentType = new MediaTypeHeaderValue(type);
             site.Send("Statistic/UploadPhoto", new MultipartFormDataContent { { content, "file", file } });
         }
         string gallery = site.Get("Statistic/Galery");
-        Assert.Contains("<img src=\"/web2/photos/" + name + ".png\"", gallery);
-        Assert.False(File.Exists("../../../../src/web2/photos/" + name + ".txt"));
+        Assert.Equal(2, gallery.Split("_" + name + ".png\"").Length - 1);
+        Assert.Equal(2, Directory.GetFiles("../../../../src/web2/photos", "*" + name + ".*").Length); // both photos, no text or script
     }
 
     [Fact]

@@ -49,7 +49,7 @@ namespace Library.Controllers
         {
             if (file != null && file.ContentLength > 0 && IsImageFileName(file.FileName))
             {
-                string filePath = Path.Combine(Server.MapPath("~/web2/photos"), Path.GetFileName(file.FileName));
+                string filePath = Path.Combine(Server.MapPath("~/web2/photos"), Guid.NewGuid().ToString("N") + "_" + Path.GetFileName(file.FileName));
                 // Save uploaded file to "photos" folder
                 file.SaveAs(filePath);
             }
@@ -64,7 +64,7 @@ namespace Library.Controllers
                 return false;
             }
             string mimeType = MimeMapping.GetMimeMapping(name);
-            return mimeType != null && mimeType.StartsWith("image/", StringComparison.OrdinalIgnoreCase);
+            return mimeType != null && mimeType.StartsWith("image/", StringComparison.OrdinalIgnoreCase) && !mimeType.StartsWith("image/svg", StringComparison.OrdinalIgnoreCase);
         }
 
         public ActionResult LinqCard()
