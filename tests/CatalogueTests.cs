@@ -21,7 +21,7 @@ public class CatalogueTests
         Assert.Contains(book, site.Get("Book/FetchBook/" + id));
         site.Post("Book/UpdateBook", "id", id, "name", book + "X", "publicationyear", "2000", "publicationhome", "Home", "pages", "9",
             "tblcategory.id", Site.Id("tblcategory", "name", category), "tblwriter.id", Site.Id("tblwriter", "name", writer));
-        site.Get("Book/DeleteBook/" + Site.Id("tblbook", "name", other));
+        site.Post("Book/DeleteBook/" + Site.Id("tblbook", "name", other));
         string list = site.Get("Book/Index");
         Assert.Contains(book + "X", list);
         Assert.DoesNotContain(other, list);
@@ -43,7 +43,7 @@ public class CatalogueTests
         Site.Sql("INSERT INTO tblbook (name, writer, status) VALUES ('Their book', @p0, true)", id);
         Assert.Contains("Books of " + writer + " Brown", site.Get("Writer/WriterBooks/" + id));
         Assert.Contains("Their book", site.Get("Writer/WriterBooks/" + id));
-        site.Get("Writer/DeleteWriter/" + Site.Id("tblwriter", "name", other));
+        site.Post("Writer/DeleteWriter/" + Site.Id("tblwriter", "name", other));
         Assert.DoesNotContain(other, site.Get("Writer/Index"));
     }
 
@@ -57,7 +57,7 @@ public class CatalogueTests
         var id = Site.Id("tblemployee", "employee", employee);
         Assert.Contains(employee, site.Get("Employee/FetchEmployee/" + id));
         site.Post("Employee/UpdateEmployee", "id", id, "employee", employee + "X");
-        site.Get("Employee/DeleteEmployee/" + Site.Id("tblemployee", "employee", other));
+        site.Post("Employee/DeleteEmployee/" + Site.Id("tblemployee", "employee", other));
         string list = site.Get("Employee/Index");
         Assert.Contains(employee + "X", list);
         Assert.DoesNotContain(other, list);
@@ -84,7 +84,7 @@ public class CatalogueTests
         Site.Sql("INSERT INTO tblmovement (book, users, purchasedate) VALUES ((SELECT MAX(id) FROM tblbook), @p0, '2026-01-02')", id);
         Assert.Contains("Books of " + prefix + "New S", site.Get("User/LastBooks/" + id));
         Assert.Contains("2026", site.Get("User/LastBooks/" + id));
-        site.Get("User/DeleteUser/" + id);
+        site.Post("User/DeleteUser/" + id);
         Assert.DoesNotContain(prefix + "New", site.Get("User/Index"));
     }
 }

@@ -15,7 +15,12 @@ public class CategoryTests
         var id = Site.Id("tblcategory", "name", kept);
         Assert.Contains(kept, site.Get("Category/FetchCategory/" + id));
         site.Post("Category/UpdateCategory", "id", id, "name", kept + "Renamed");
-        site.Get("Category/DeleteCategory/" + Site.Id("tblcategory", "name", gone));
+        string goneId = Site.Id("tblcategory", "name", gone);
+        site.Get("Category/DeleteCategory/" + goneId); // a plain link, as another site could show one
+        site.Token = null;
+        site.Post("Category/DeleteCategory/" + goneId);
+        Assert.Contains(gone, site.Get("Category/Index"));
+        site.Post("Category/DeleteCategory/" + goneId);
         string list = site.Get("Category/Index");
         Assert.Contains(kept + "Renamed", list);
         Assert.DoesNotContain(gone, list);

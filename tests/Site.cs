@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.RegularExpressions;
 using MySqlConnector;
 using Xunit;
 
@@ -11,13 +12,21 @@ public class Site
         { BaseAddress = new Uri("http://127.0.0.1:8080/") };
     public string Path;
     public int Status;
+    public string Token; // the anti-forgery token of the last page that had one, sent with every form
 
-    public string Get(string path) => Read(http.GetAsync(path).Result);
+    public string Get(string path)
+    {
+        string page = Read(http.GetAsync(path).Result);
+        var token = Regex.Match(page, "__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)");
+        if (token.Success) Token = token.Groups[1].Value;
+        return page;
+    }
 
     public string Post(string path, params string[] pairs)
     {
         var form = new List<KeyValuePair<string, string>>();
         for (int i = 0; i < pairs.Length; i += 2) form.Add(new KeyValuePair<string, string>(pairs[i], pairs[i + 1]));
+        if (Token != null) form.Add(new KeyValuePair<string, string>("__RequestVerificationToken", Token));
         return Read(http.PostAsync(path, new FormUrlEncodedContent(form)).Result);
     }
 

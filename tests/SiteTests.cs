@@ -14,7 +14,7 @@ public class SiteTests
         Assert.Contains(text, site.Get("Announcements/AnnouncementDetails/" + id));
         site.Post("Announcements/UpdateAnnouncement", "id", id, "category", "Events", "contents", text, "date", "2026-12-02");
         Assert.Contains("<td>Events</td><td>" + text + "</td>", site.Get("Announcements/Index"));
-        site.Get("Announcements/DeleteAnnouncement/" + id);
+        site.Post("Announcements/DeleteAnnouncement/" + id);
         Assert.DoesNotContain(text, site.Get("Announcements/Index"));
     }
 
@@ -31,7 +31,7 @@ public class SiteTests
         Assert.Contains(name, site.Get("Settings/UpdateAdmin/" + id));
         site.Post("Settings/UpdateAdmin", "id", id, "username", name, "password", "p", "authority", "a");
         Assert.Contains("<td>" + name + "</td><td>a</td>", site.Get("Settings/Index2"));
-        site.Get("Settings/DeleteAdmin/" + id);
+        site.Post("Settings/DeleteAdmin/" + id);
         Assert.DoesNotContain(name, site.Get("Settings/Index2"));
     }
 

@@ -31,6 +31,7 @@ namespace Library.Controllers
             return RedirectToAction("Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteAnnouncement(int id)
         {
             var delete = db.tblannouncements.Find(Convert.ToByte(id));
@@ -45,6 +46,7 @@ namespace Library.Controllers
             return View(ml);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateAnnouncement(tblannouncements a)
         {
             var puan = db.tblannouncements.Find(a.id);

@@ -61,6 +61,7 @@ namespace Library.Controllers
         
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteBook(int id)
         {
             var category = db.tblbook.Find(id);
@@ -92,6 +93,7 @@ namespace Library.Controllers
             return View("FetchBook", category);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateBook(tblbook bo)
         {
             var puan = db.tblbook.Find(bo.id);

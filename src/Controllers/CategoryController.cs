@@ -36,6 +36,7 @@ namespace Library.Controllers
             return RedirectToAction("Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteCategory(int id)
         {
             var cat = db.tblcategory.Find(id);
@@ -51,6 +52,7 @@ namespace Library.Controllers
             return View("FetchCategory", cat);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateCategory(tblcategory cat)
         {
             var c = db.tblcategory.Find(cat.id);

@@ -41,6 +41,7 @@ namespace Library.Controllers
             return RedirectToAction("Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteEmployee(int id)
         {
             var emp = db.tblemployee.Find ( id);
@@ -56,6 +57,7 @@ namespace Library.Controllers
             return View("FetchEmployee", emp);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateEmployee(tblemployee emp)
         {
             var e = db.tblemployee.Find(emp.id);

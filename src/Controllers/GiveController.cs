@@ -75,6 +75,7 @@ namespace Library.Controllers
             return View(mov);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateBook(tblmovement mov) 
         {
             var m = db.tblmovement.Find(mov.id);

@@ -46,6 +46,7 @@ namespace Library.Controllers
             return RedirectToAction("Index2");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteAdmin(int id)
         {
             var t = db.tbladmin.Find(id);

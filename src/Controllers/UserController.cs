@@ -42,6 +42,7 @@ namespace Library.Controllers
             return RedirectToAction("Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteUser(int id)
         {
             tbluser user = db.tbluser.Find(id);
@@ -58,6 +59,7 @@ namespace Library.Controllers
             return View("FetchUser", fs);
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateUser(tbluser us)
         { 
             var user = db.tbluser.Find(us.id);

@@ -42,6 +42,7 @@ namespace Library.Controllers
             return RedirectToAction("Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteWriter(int id)
         {
             var writer = db.tblwriter.Find(id);
@@ -55,6 +56,7 @@ namespace Library.Controllers
             var fs = db.tblwriter.Find(id);
             return View("FetchWriter", fs);
         }
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateWriter(tblwriter wr)
         {
             var w = db.tblwriter.Find(wr.id);
