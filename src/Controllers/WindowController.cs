@@ -16,10 +16,10 @@ namespace Library.Controllers
         [HttpGet]
         public ActionResult Index()
         {
-            Class1 cs = new Class1();
-            cs.book = db.tblbook.ToList();
-            cs.about = db.tblaboutus.ToList();
-            return View(cs);
+            WindowModel model = new WindowModel();
+            model.book = db.tblbook.ToList();
+            model.about = db.tblaboutus.ToList();
+            return View(model);
         }
 
 

@@ -3,7 +3,7 @@ using System.Web;
 using Library.Models.Entity;
 namespace Library.Models.Classes
 {
-    public class Class1
+    public class WindowModel
     {
         public IEnumerable<tblbook> book { get; set; }
         public IEnumerable<tblaboutus> about { get; set; }
