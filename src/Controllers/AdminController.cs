@@ -19,11 +19,11 @@ namespace Library.Controllers
         [HttpPost]
         public ActionResult Admin(tbladmin a)
         {
-            var query = db.tbladmin.FirstOrDefault(x => x.username == a.username && x.password == a.password);
-            if (query != null)
+            var admin = db.tbladmin.FirstOrDefault(x => x.username == a.username && x.password == a.password);
+            if (admin != null)
             {
-                FormsAuthentication.SetAuthCookie(query.username, false);
-                Session["username"] = query.username.ToString();
+                FormsAuthentication.SetAuthCookie(admin.username, false);
+                Session["username"] = admin.username.ToString();
                 return RedirectToAction("Index", "Statistic");
             }
             return View();

@@ -13,8 +13,8 @@ namespace Library.Controllers
         // GET: Announcements
         public ActionResult Index()
         {
-            List<tblannouncements> ıtems = db.tblannouncements.ToList();
-            return View(ıtems);
+            List<tblannouncements> items = db.tblannouncements.ToList();
+            return View(items);
 
         }
         [HttpGet]
@@ -42,17 +42,17 @@ namespace Library.Controllers
 
         public ActionResult AnnouncementDetails(tblannouncements a)
         {
-            tblannouncements ml = db.tblannouncements.Find(a.id);
-            return View(ml);
+            tblannouncements announcement = db.tblannouncements.Find(a.id);
+            return View(announcement);
         }
 
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateAnnouncement(tblannouncements a)
         {
-            var puan = db.tblannouncements.Find(a.id);
-            puan.category = a.category;
-            puan.contents = a.contents;
-            puan.date = a.date;
+            var announcement = db.tblannouncements.Find(a.id);
+            announcement.category = a.category;
+            announcement.contents = a.contents;
+            announcement.date = a.date;
             db.SaveChanges();
             return RedirectToAction("Index");
         }

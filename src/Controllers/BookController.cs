@@ -26,21 +26,19 @@ namespace Library.Controllers
         [HttpGet]
         public ActionResult NewBook()
         {
-            List<SelectListItem> deger = (from i in db.tblcategory.ToList()
-                                          select new SelectListItem
-                                          {
-                                              Text = i.name,
-                                              Value = i.id.ToString()
-                                          }).ToList();
-            ViewBag.c = deger;
+            ViewBag.categories = (from i in db.tblcategory.ToList()
+                                  select new SelectListItem
+                                  {
+                                      Text = i.name,
+                                      Value = i.id.ToString()
+                                  }).ToList();
 
-            List<SelectListItem> valuess = (from i in db.tblwriter.ToList()
-                                            select new SelectListItem
-                                            {
-                                                Text = i.name + " " + i.surname,
-                                                Value = i.id.ToString()
-                                            }).ToList();
-            ViewBag.w = valuess;
+            ViewBag.writers = (from i in db.tblwriter.ToList()
+                               select new SelectListItem
+                               {
+                                   Text = i.name + " " + i.surname,
+                                   Value = i.id.ToString()
+                               }).ToList();
 
             return View();
         }
@@ -64,51 +62,49 @@ namespace Library.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteBook(int id)
         {
-            var category = db.tblbook.Find(id);
-            category.status = false;
+            var book = db.tblbook.Find(id);
+            book.status = false;
             db.SaveChanges();
             return RedirectToAction("Index");
             }
 
         public ActionResult FetchBook(int id)
         {
-            var category = db.tblbook.Find(id);
+            var book = db.tblbook.Find(id);
 
-            List<SelectListItem> deger = (from i in db.tblcategory.ToList()
-                                          select new SelectListItem
-                                          {
-                                              Text = i.name,
-                                              Value = i.id.ToString()
-                                          }).ToList();
-            ViewBag.c = deger;
+            ViewBag.categories = (from i in db.tblcategory.ToList()
+                                  select new SelectListItem
+                                  {
+                                      Text = i.name,
+                                      Value = i.id.ToString()
+                                  }).ToList();
 
-            List<SelectListItem> valuess = (from i in db.tblwriter.ToList()
-                                            select new SelectListItem
-                                            {
-                                                Text = i.name + " " + i.surname,
-                                                Value = i.id.ToString()
-                                            }).ToList();
-            ViewBag.w = valuess;
+            ViewBag.writers = (from i in db.tblwriter.ToList()
+                               select new SelectListItem
+                               {
+                                   Text = i.name + " " + i.surname,
+                                   Value = i.id.ToString()
+                               }).ToList();
 
-            return View("FetchBook", category);
+            return View("FetchBook", book);
         }
 
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateBook(tblbook bo)
         {
-            var puan = db.tblbook.Find(bo.id);
-            puan.name = bo.name;
+            var book = db.tblbook.Find(bo.id);
+            book.name = bo.name;
 
             var category = db.tblcategory.Where(x => x.id == bo.tblcategory.id).FirstOrDefault();
-            puan.category = category.id;
+            book.category = category.id;
 
             var writer = db.tblwriter.Where(x => x.id == bo.tblwriter.id).FirstOrDefault();
-            puan.writer = writer.id;
+            book.writer = writer.id;
 
-            puan.publicationyear = bo.publicationyear;
-            puan.publicationhome = bo.publicationhome;
-            puan.pages = bo.pages;
-            puan.status = true;
+            book.publicationyear = bo.publicationyear;
+            book.publicationhome = bo.publicationhome;
+            book.pages = bo.pages;
+            book.status = true;
             db.SaveChanges();
             return RedirectToAction("Index");
     

@@ -23,27 +23,24 @@ namespace Library.Controllers
         [HttpGet]
         public ActionResult GiveBook()
         {
-            List<SelectListItem> valueuser = (from x in db.tbluser.ToList()
-                                              select new SelectListItem
-                                              {
-                                                  Text = x.name + " " + x.surname,
-                                                  Value = x.id.ToString()
-                                              }).ToList();
-            ViewBag.user1 = valueuser;
-            List<SelectListItem> valuebook = (from x in db.tblbook.Where(x => x.status == true).ToList()
-                                              select new SelectListItem
-                                              {
-                                                  Text = x.name,
-                                                  Value = x.id.ToString()
-                                              }).ToList();
-            ViewBag.book1 = valuebook;
-            List<SelectListItem> valueemp = (from x in db.tblemployee.ToList()
-                                             select new SelectListItem
-                                             {
-                                                 Text = x.employee,
-                                                 Value = x.id.ToString()
-                                             }).ToList();
-            ViewBag.emp1 = valueemp;
+            ViewBag.users = (from x in db.tbluser.ToList()
+                             select new SelectListItem
+                             {
+                                 Text = x.name + " " + x.surname,
+                                 Value = x.id.ToString()
+                             }).ToList();
+            ViewBag.books = (from x in db.tblbook.Where(x => x.status == true).ToList()
+                             select new SelectListItem
+                             {
+                                 Text = x.name,
+                                 Value = x.id.ToString()
+                             }).ToList();
+            ViewBag.employees = (from x in db.tblemployee.ToList()
+                                 select new SelectListItem
+                                 {
+                                     Text = x.employee,
+                                     Value = x.id.ToString()
+                                 }).ToList();
             return View();
         }
         [HttpPost]

@@ -22,16 +22,16 @@ namespace Library.Controllers
         {
             var usermail = (string)Session["email"];
 
-            var mesaj = db.tblmessage.Where(x => x.receiver == usermail.ToString()).ToList();
-            return View(mesaj);
+            var messages = db.tblmessage.Where(x => x.receiver == usermail.ToString()).ToList();
+            return View(messages);
         }
 
         public ActionResult SentMessages()
         {
             var usermail = (string)Session["email"];
 
-            var mesaj = db.tblmessage.Where(x => x.sender == usermail.ToString()).ToList();
-            return View(mesaj);
+            var messages = db.tblmessage.Where(x => x.sender == usermail.ToString()).ToList();
+            return View(messages);
         }
 
 
@@ -57,11 +57,9 @@ namespace Library.Controllers
         {
             var usermail = Session["email"].ToString();
 
-            var deger1 = db.tblmessage.Where(x => x.receiver == usermail).Count();
-            ViewBag.m1 = deger1;
+            ViewBag.received = db.tblmessage.Where(x => x.receiver == usermail).Count();
 
-            var deger2 = db.tblmessage.Where(x => x.sender == usermail).Count();
-            ViewBag.m2 = deger2;
+            ViewBag.sent = db.tblmessage.Where(x => x.sender == usermail).Count();
 
             return PartialView();
 

@@ -30,34 +30,22 @@ namespace Library.Controllers
 
             var values = db.tblannouncements.ToList();
 
-            var u1 = db.tbluser.Where(x => x.email == usermail).Select(y => y.name).FirstOrDefault();
-            var u2 = db.tbluser.Where(x => x.email == usermail).Select(y => y.surname).FirstOrDefault();
-            var u3 = db.tbluser.Where(x => x.email == usermail).Select(y => y.photo).FirstOrDefault();
-            var u4 = db.tbluser.Where(x => x.email == usermail).Select(y => y.username).FirstOrDefault();
-            var u5 = db.tbluser.Where(x => x.email == usermail).Select(y => y.school).FirstOrDefault();
-            var u6 = db.tbluser.Where(x => x.email == usermail).Select(y => y.phone).FirstOrDefault();
-            var u7 = db.tbluser.Where(x => x.email == usermail).Select(y => y.email).FirstOrDefault();
+            ViewBag.name = db.tbluser.Where(x => x.email == usermail).Select(y => y.name).FirstOrDefault();
+            ViewBag.surname = db.tbluser.Where(x => x.email == usermail).Select(y => y.surname).FirstOrDefault();
+            ViewBag.photo = db.tbluser.Where(x => x.email == usermail).Select(y => y.photo).FirstOrDefault();
+            ViewBag.username = db.tbluser.Where(x => x.email == usermail).Select(y => y.username).FirstOrDefault();
+            ViewBag.school = db.tbluser.Where(x => x.email == usermail).Select(y => y.school).FirstOrDefault();
+            ViewBag.phone = db.tbluser.Where(x => x.email == usermail).Select(y => y.phone).FirstOrDefault();
+            ViewBag.email = db.tbluser.Where(x => x.email == usermail).Select(y => y.email).FirstOrDefault();
 
             var userid = db.tbluser.Where(x => x.email == usermail).Select(y => y.id).FirstOrDefault();
 
 
-            int em = db.tblmovement.Where(x => x.users == userid).Count();
-            int ad = db.tblmessage.Where(x => x.receiver==usermail).Count();
+            ViewBag.books = db.tblmovement.Where(x => x.users == userid).Count();
+            ViewBag.messages = db.tblmessage.Where(x => x.receiver==usermail).Count();
 
 
-            int an = db.tblannouncements.Count();
-
-            ViewBag.u1 = u1;
-            ViewBag.u2 = u2;
-            ViewBag.u3 = u3;
-            ViewBag.u4 = u4;
-            ViewBag.u5 = u5;
-            ViewBag.u6 = u6;
-            ViewBag.u7 = u7;
-
-            ViewBag.u8 = em;
-            ViewBag.u9 = ad;
-            ViewBag.u10 = an;
+            ViewBag.announcements = db.tblannouncements.Count();
 
 
             return View(values);
@@ -92,8 +80,8 @@ namespace Library.Controllers
 
 
             var userid = db.tbluser.Where(x => x.email == user.ToString().ToString()).Select(y => y.id).FirstOrDefault();
-                var etker = db.tblmovement.Where(x => x.users == userid).ToList();
-            return View(etker);
+            var movements = db.tblmovement.Where(x => x.users == userid).ToList();
+            return View(movements);
         }
 
         public ActionResult Announcement() {
@@ -117,8 +105,8 @@ namespace Library.Controllers
         {
             string user = (string)Session["email"];
             var userid = db.tbluser.Where(x => x.email == user).Select(y => y.id).FirstOrDefault();
-            var usermail = db.tbluser.Find(userid);
-            return PartialView("Partial2", usermail);
+            var member = db.tbluser.Find(userid);
+            return PartialView("Partial2", member);
         }
     }
 }

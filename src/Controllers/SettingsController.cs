@@ -49,8 +49,8 @@ namespace Library.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteAdmin(int id)
         {
-            var t = db.tbladmin.Find(id);
-            db.tbladmin.Remove(t);
+            var admin = db.tbladmin.Find(id);
+            db.tbladmin.Remove(admin);
             db.SaveChanges();
             return RedirectToAction("Index2");
         }
@@ -66,10 +66,10 @@ namespace Library.Controllers
         [HttpPost]
         public ActionResult UpdateAdmin(tbladmin ad)
         {
-            var admn = db.tbladmin.Find(ad.id);
-            admn.username = ad.username;
-            admn.password = ad.password;
-            admn.authority = ad.authority;
+            var admin = db.tbladmin.Find(ad.id);
+            admin.username = ad.username;
+            admin.password = ad.password;
+            admin.authority = ad.authority;
 
 
             db.SaveChanges();

@@ -14,17 +14,13 @@ namespace Library.Controllers
         public ActionResult Index()
         {
 
-            var value1 = db.tbluser.Count();
-            ViewBag.u = value1;
+            ViewBag.user = db.tbluser.Count();
 
-            var value2 = db.tblbook.Count();
-            ViewBag.b = value2;
+            ViewBag.book = db.tblbook.Count();
 
-            var value3 = db.tblbook.Where(x => x.status == false).Count();
-            ViewBag.g = value3;
+            ViewBag.escrow = db.tblbook.Where(x => x.status == false).Count();
 
-            var value6 = db.tblpunishment.Sum(x => x.money);
-            ViewBag.m = value6;
+            ViewBag.money = db.tblpunishment.Sum(x => x.money);
 
             return View();
         }
@@ -69,45 +65,33 @@ namespace Library.Controllers
 
         public ActionResult LinqCard()
         {
-            var value1 = db.tblbook.Count();
-            ViewBag.book = value1;
+            ViewBag.book = db.tblbook.Count();
 
-            var value2 = db.tblcategory.Count();
-            ViewBag.category = value2;
+            ViewBag.category = db.tblcategory.Count();
 
-            var value3 = db.tbluser.Count();
-            ViewBag.user = value3;
+            ViewBag.user = db.tbluser.Count();
 
-            var value6 = db.tblpunishment.Sum(x => x.money);
-            ViewBag.money = value6;
+            ViewBag.money = db.tblpunishment.Sum(x => x.money);
 
-            var value7 = db.tblbook.Where(x => x.status == false).Count();
-            ViewBag.escrow = value7;
+            ViewBag.escrow = db.tblbook.Where(x => x.status == false).Count();
 
-            var value8 = db.tblcontact.Count();
-            ViewBag.message = value8;
+            ViewBag.message = db.tblcontact.Count();
 
-            var value9 = db.AuthorWithTheMostBooks().FirstOrDefault();
-            ViewBag.writer = value9;
+            ViewBag.writer = db.AuthorWithTheMostBooks().FirstOrDefault();
 
-            var value10 = db.tblbook.GroupBy(x => x.publicationhome).OrderByDescending(y => y.Count()).
+            ViewBag.publisher = db.tblbook.GroupBy(x => x.publicationhome).OrderByDescending(y => y.Count()).
                 Select(y => new
                 {
                     key = y.Key
                 }).FirstOrDefault();
-            ViewBag.publisher = value10;
 
-            var value11 = db.MOSTREADINGBOOK().FirstOrDefault();
-            ViewBag.mostbook = value11;
+            ViewBag.mostbook = db.MOSTREADINGBOOK().FirstOrDefault();
 
-            var value12 = db.successfulemployee().FirstOrDefault();
-            ViewBag.successfulemployee = value12;
+            ViewBag.successfulemployee = db.successfulemployee().FirstOrDefault();
 
-            var value13 = db.tblmovement.Where(x => x.purchasedate == DateTime.Today).Select(c => c.book).Count();
-            ViewBag.escrowbook = value13;
+            ViewBag.escrowbook = db.tblmovement.Where(x => x.purchasedate == DateTime.Today).Select(c => c.book).Count();
 
-            var value14 = db.activeuser().FirstOrDefault();
-            ViewBag.activeuser = value14;
+            ViewBag.activeuser = db.activeuser().FirstOrDefault();
 
             return View();
         }

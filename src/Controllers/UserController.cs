@@ -53,10 +53,10 @@ namespace Library.Controllers
 
         public ActionResult FetchUser(int id)
         {
-            var fs = db.tbluser.Find(id);
+            var user = db.tbluser.Find(id);
             
             
-            return View("FetchUser", fs);
+            return View("FetchUser", user);
         }
 
         [HttpPost, ValidateAntiForgeryToken]
@@ -78,8 +78,7 @@ namespace Library.Controllers
         public ActionResult LastBooks(int id)
         {
             var books = db.tblmovement.Where(x => x.users == id).ToList();
-            var usname = db.tbluser.Where(y => y.id == id).Select(z => z.name + " " + z.surname).FirstOrDefault();
-            ViewBag.u = usname;
+            ViewBag.name = db.tbluser.Where(y => y.id == id).Select(z => z.name + " " + z.surname).FirstOrDefault();
             return View(books);
         }
     }

@@ -14,13 +14,12 @@ namespace Library.Controllers
         // GET: Writer
         public ActionResult Index(string w)
         {
-            var writer = db.tblwriter.Where(x => x.status == true).Select(x => x);
+            var writers = db.tblwriter.Where(x => x.status == true).Select(x => x);
             if (!string.IsNullOrEmpty(w))
             {
-                writer = writer.Where(x => x.name.Contains(w));
+                writers = writers.Where(x => x.name.Contains(w));
             }
-            var writers = writer.ToList();
-            return View(writers);
+            return View(writers.ToList());
         }
 
 
@@ -53,8 +52,8 @@ namespace Library.Controllers
 
         public ActionResult FetchWriter(int id)
         {
-            var fs = db.tblwriter.Find(id);
-            return View("FetchWriter", fs);
+            var writer = db.tblwriter.Find(id);
+            return View("FetchWriter", writer);
         }
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateWriter(tblwriter wr)
@@ -69,11 +68,10 @@ namespace Library.Controllers
 
         public ActionResult WriterBooks(int id)
         {
-            var wr = db.tblbook.Where(x => x.writer == id).ToList();
-            var ad = db.tblwriter.Where(y => y.id == id).Select(z => z.name + " " + z.surname).FirstOrDefault();
-            ViewBag.w = ad;
+            var books = db.tblbook.Where(x => x.writer == id).ToList();
+            ViewBag.name = db.tblwriter.Where(y => y.id == id).Select(z => z.name + " " + z.surname).FirstOrDefault();
 
-            return View(wr);
+            return View(books);
         }
 
     }
