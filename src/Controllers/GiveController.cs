@@ -61,8 +61,8 @@ namespace Library.Controllers
         {
            
             var mov = db.tblmovement.Find(p.id);
-            DateTime d1 =DateTime.Parse(mov.returndate.ToString());
-            DateTime d2 = Convert.ToDateTime(DateTime.Now.ToShortDateString());
+            DateTime d1 = mov.returndate.Value;
+            DateTime d2 = DateTime.Today;
             TimeSpan d3 = d2 - d1;
             ViewBag.day = d3.TotalDays;
                 

@@ -22,7 +22,7 @@ namespace Library.Controllers
         {
             var usermail = (string)Session["email"];
 
-            var messages = db.tblmessage.Where(x => x.receiver == usermail.ToString()).ToList();
+            var messages = db.tblmessage.Where(x => x.receiver == usermail).ToList();
             return View(messages);
         }
 
@@ -30,7 +30,7 @@ namespace Library.Controllers
         {
             var usermail = (string)Session["email"];
 
-            var messages = db.tblmessage.Where(x => x.sender == usermail.ToString()).ToList();
+            var messages = db.tblmessage.Where(x => x.sender == usermail).ToList();
             return View(messages);
         }
 
@@ -45,8 +45,8 @@ namespace Library.Controllers
         public ActionResult NewMessage(tblmessage m)
         {
             var usermail = Session["email"].ToString();
-            m.sender = usermail.ToString();
-            m.date = DateTime.Parse(DateTime.Now.ToShortDateString());
+            m.sender = usermail;
+            m.date = DateTime.Today;
             db.tblmessage.Add(m);
             db.SaveChanges();
             return RedirectToAction("SentMessages", "Message");

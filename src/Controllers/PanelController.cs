@@ -62,7 +62,6 @@ namespace Library.Controllers
             usr.name = u.name;
             usr.surname = u.surname;
             usr.username = u.username;
-            usr.username = u.username;
             usr.phone = u.phone;
             usr.photo = u.photo;
             usr.school = u.school;
@@ -79,7 +78,7 @@ namespace Library.Controllers
 
 
 
-            var userid = db.tbluser.Where(x => x.email == user.ToString().ToString()).Select(y => y.id).FirstOrDefault();
+            var userid = db.tbluser.Where(x => x.email == user).Select(y => y.id).FirstOrDefault();
             var movements = db.tblmovement.Where(x => x.users == userid).ToList();
             return View(movements);
         }
